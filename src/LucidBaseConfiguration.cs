@@ -1,0 +1,6 @@
+namespace HydraControlPanel
+{
+    abstract class LucidBaseConfiguration
+    {
+    }
+}
