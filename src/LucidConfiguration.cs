@@ -245,11 +245,8 @@ namespace HydraControlPanel
                     return 1;
 
                 // Non Null values
-                string f1 = app1.strFriendlyName.ToLower();
-                string f2 = app2.strFriendlyName.ToLower();
-
                 // Both names are lowered first, so "alpha" sorts before "Beta".
-                return String.Compare(f1, f2);
+                return String.Compare(friendlyName1.ToLower(), friendlyName2.ToLower());
             }
         }
     }
