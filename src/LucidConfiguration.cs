@@ -47,11 +47,8 @@ namespace HydraControlPanel
                 {
                     // Each name is given a 256-character buffer of '\0' so the load call has room
                     // to write into. Every entry gets its own string.
-                    char[] strGameName = new char[256];
-                    GameData[i].strGameName = new string(strGameName);
-
-                    char[] strFriendlyName = new char[256];
-                    GameData[i].strFriendlyName = new string(strFriendlyName);
+                    GameData[i].strGameName = new string(new char[256]);
+                    GameData[i].strFriendlyName = new string(new char[256]);
                 }
 
                 // load the GameData to app
