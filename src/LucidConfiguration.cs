@@ -105,8 +105,7 @@ namespace HydraControlPanel
            // zero-length array.
            GUIUtilsAdapter.LucidApplicationConfiguration[] GameConfigData = new GUIUtilsAdapter.LucidApplicationConfiguration[GameListSize];
            m_GameConfigData.CopyTo(GameConfigData);
-           bool bRet = GUIUtilsAdapter.SaveApplicationList(GameConfigData, GameListSize);
-           return bRet;
+           return GUIUtilsAdapter.SaveApplicationList(GameConfigData, GameListSize);
         }
 
         /// <summary>
